@@ -79,6 +79,10 @@ public class PlayerTrail : MonoBehaviour {
     }
     public void StopMovingOrbs()
     {
+        for (int i = 0; i < array_orbs.Length; i ++)
+        {
+            list_orbs[i].StopMoving();
+        }
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace TalroDor.ColorBallZ
         {
             // Static handle for other scripts; the last Background to wake overwrites it.
             _instance = this;
-            colors = new List<Color>();
+            this.colors = new List<Color>();
             // Works on a copy so shuffling never reorders GameManager's list, which
             // SetBorderColors indexes by level.
             List<Color> colors = FindObjectOfType<GameManager>().colors;

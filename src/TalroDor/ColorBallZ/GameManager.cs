@@ -218,6 +218,7 @@ namespace TalroDor.ColorBallZ
             // AllowSpawns, so regular spawning waits for the whole chain.
             if (Util.GetTutorialCount() < 3)
             {
+                Util.AddTutorialCount();
                 Spawn_Tutorial1();
                 GenerateSpawnList();
                 StartCoroutine(SpawnObjects());
@@ -236,7 +237,6 @@ namespace TalroDor.ColorBallZ
             player.transform.DOMoveX(-Util.GetCamWidth() / 4, .3f).OnComplete(() =>
             {
                 player.DOStart();
-                OnTouchScreen();
             });
         }
 
