@@ -81,4 +81,72 @@ public class BrickTests : GameTest
         Wait(0.5f);
         Assert.False(Game.IsGameOver);
     }
+
+    [Fact]
+    public void TooFewBallsEndTheRunAfterSpendingThem()
+    {
+        var column = PlayToFirstColumn();
+        Ball.AddBalls(1, true);
+        while (Ball.Balls > 1)
+            Ball.UseBall();
+        Brick brick = column.array_bricks.OrderBy(b => b.ballAmount).Last();
+        int price = brick.ballAmount;
+        Steer(o => brick.transform, () => Game.IsGameOver, 4);
+        Assert.True(Game.IsGameOver);
+        Assert.Equal(0, Ball.Balls);
+        Assert.Equal(price - 1, brick.ballAmount);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void ACostOneBrickCostsOneBallWithoutFreezingTime()
+    {
+        Load();
+        StartRun();
+        Ball.AddBalls(1, true);
+        Brick brick = null;
+        int balls = 0, score = 0;
+        Steer(o =>
+        {
+            if (!brick && o.tutorialBrick)
+            {
+                brick = o.tutorialBrick;
+                balls = Ball.Balls;
+                score = Game.Score;
+            }
+            return brick ? brick.transform : null;
+        }, () => brick && !brick.sr.enabled || Time.timeScale == 0, 10);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(brick.sr.enabled);
+        Assert.Equal(balls - 1, Ball.Balls);
+        Assert.Equal(score + 1, Game.Score);
+        Assert.False(Game.IsGameOver);
+    }
+
+    [Fact]
+    public void APowerUpBrickGivesFiveSecondsOfFreeBreakingInRainbowColours()
+    {
+        var column = PlayToFirstColumn();
+        if (!column.hasPowerUp)
+            column.GivePowerUp();
+        Brick brick = column.array_bricks.Single(b => b.hasPowerUp);
+        Assert.True(brick.GetComponent<_2dxFX_PlasmaRainbow>().enabled);
+        Ball.AddBalls(brick.ballAmount, true);
+        Steer(o => brick.transform, () => Ball.IsPoweredUp, 4);
+        Assert.True(Ball.ps_getPowerUp.gameObject.activeSelf);
+        var colours = new HashSet<Color>();
+        for (int i = 0; i < 30; i++, Host.Frame())
+            colours.Add(Ball.sr.color);
+        Assert.True(colours.Count > 3);
+
+        Brick priced = null;
+        int balls = Ball.Balls, score = Game.Score;
+        Steer(o => o.isBall && (priced = o.array_bricks.FirstOrDefault(b => b.gameObject.activeSelf)) ? priced.transform : null, () => priced && !priced.sr.enabled, 4);
+        Assert.Equal(balls, Ball.Balls);
+        Assert.True(Game.Score > score);
+        Ball._collider.enabled = false;
+        Hover(0, 5);
+        Assert.False(Ball.IsPoweredUp);
+        Assert.Equal(Color.white, Ball.sr.color);
+    }
 }
