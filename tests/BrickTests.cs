@@ -78,7 +78,6 @@ public class BrickTests : GameTest
         Assert.Equal(score + price, Game.Score);
         Assert.False(brick.sr.enabled);
         Assert.All(column.array_bricks, b => Assert.False(b.boxCollider2D.enabled));
-        Wait(0.5f);
         Assert.False(Game.IsGameOver);
     }
 

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
         Console.SetOut(output);
         Host.Reset();
         FB.LogOut();
+        DG.Tweening.DOTween.KillAll();
         typeof(InputTouch).GetField("OnTouchScreen", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GameManager._autoRetrySameLevel = GameManager._usedSecondChance = false;
         UnityEngine.Random.InitState(7);
