@@ -453,6 +453,7 @@ public static class Scene
         for (int i = 0; i < 3; i++)
         {
             boxes[i] = Ui("Top" + (i + 1), row).AddComponent<Image>();
+            boxes[i].sprite = Sprite.Create(new Texture2D(32, 32), new Rect(0, 0, 32, 32), Vector2.zero);
             boxes[i].gameObject.SetActive(false);
         }
         return boxes;

@@ -60,8 +60,9 @@ public class YourScript2 : MonoBehaviour
 
     void LateUpdate()
     {
-        // Writes the controller value directly, so a null or empty score shows as blank text.
-        playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
+        // A null or empty score leaves the text that WaitToGetPlayerData set ("no games played").
+        if (!string.IsNullOrEmpty(_PlayFabfb_controller.PlayerHighScore))
+            playerHighScore.text = _PlayFabfb_controller.PlayerHighScore;
     }
 
 
