@@ -93,7 +93,8 @@ public static class Program
             screen.AppendLine("tmp " + text.name + ": " + Plain(text.text));
         foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.enabled && i.sprite))
             screen.AppendLine("image " + image.name + " " + image.sprite.rect.width + "x" + image.sprite.rect.height);
-        var world = UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(o => o.transform).ToList();
+        var world = UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(o => o.transform)
+            .Concat(UnityEngine.Object.FindObjectsOfType<PlayerTrailOrb>().Where(o => o.sr.enabled).Select(o => o.transform)).ToList();
         if (Player._instance && Player._instance.gameObject.activeInHierarchy)
             world.Insert(0, Player._instance.transform);
         foreach (var t in world)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TalroDor.ColorBallZ;
 using UnityEngine;
@@ -34,10 +35,19 @@ public class GameplayTests : GameTest
         Assert.Equal(held, Ball.transform.position);
 
         Program.Run("tap");
-        Hover(3, 4);
+        var chain = new List<Obstacle>();
+        var names = new List<string>();
+        for (int i = 0; i < 19 * 60; i++)
+        {
+            Hover(3, 1 / 60f);
+            foreach (var o in Object.FindObjectsOfType<Obstacle>().Where(o => !o.isUp && !o.isDown && !chain.Contains(o)))
+            {
+                chain.Add(o);
+                names.Add(o.name.Replace("(Clone)", ""));
+            }
+        }
         Assert.Equal(-2.5f, Ball.transform.position.x, 2);
-        Assert.False(Active("Tutorial1(Clone)"));
-        Assert.Single(Object.FindObjectsOfType<Obstacle>(), o => o.name == "Tutorial2(Clone)");
+        Assert.Equal(new[] { "Tutorial1", "Tutorial2", "Tutorial3", "LevelIntro" }, names);
         Assert.False(Game.IsGameOver);
         AssertNoError();
     }

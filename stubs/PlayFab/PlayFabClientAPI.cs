@@ -194,15 +194,8 @@ namespace PlayFab
                 {
                     throw new Failure("Must be logged in to call this method");
                 }
-                string before = JsonSerializer.Serialize(titles, JsonOptions);
                 result = work(players, me);
-                string after = JsonSerializer.Serialize(titles, JsonOptions);
-                if (after != before)
-                {
-                    string temp = path + "." + Environment.ProcessId + ".tmp";
-                    File.WriteAllText(temp, after);
-                    File.Move(temp, path, true);
-                }
+                File.WriteAllText(path, JsonSerializer.Serialize(titles, JsonOptions));
             }
             catch (Failure failure)
             {
