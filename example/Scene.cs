@@ -314,17 +314,12 @@ public static class Scene
         gm.textBest = Label("BestScore", menu.transform, "");
         Button("Start", menu.transform, menu.UI_PressedStart);
         Button("Leaderboard", menu.transform, canvas.UI_ShowLeaderBoard);
-        var moreGames = Button("MoreGames", menu.transform, null).gameObject.AddComponent<OpenMoreGames>();
-        moreGames.GetComponent<Button>().onClick.AddListener(moreGames.OnClicked);
-        moreGames.gameObject.AddComponent<DesactivateIfMobile>();
-        var like = Button("Like", menu.transform, null).gameObject.AddComponent<ButtonLike>();
-        like.GetComponent<Button>().onClick.AddListener(like.OnClickedFacebookLikeButton);
-        RateButton(menu.transform);
-        Button("Website", menu.transform, null).gameObject.AddComponent<ButtonOpenUrl>();
-        var scores = Button("Scores", menu.transform, null).gameObject.AddComponent<ButtonLeaderboard>();
-        scores.GetComponent<Button>().onClick.AddListener(scores.OnClickedOpenLeaderboard);
-        var watchAd = Button("WatchAd", menu.transform, null).gameObject.AddComponent<ButtonWatchAd>();
-        watchAd.GetComponent<Button>().onClick.AddListener(watchAd.OnClickedWatchAd);
+        LinkButton<OpenMoreGames>("MoreGames", menu.transform, b => b.OnClicked).gameObject.AddComponent<DesactivateIfMobile>();
+        LinkButton<ButtonLike>("Like", menu.transform, b => b.OnClickedFacebookLikeButton);
+        LinkButton<ButtonRate>("Rate", menu.transform, b => b.OnClickedRate);
+        LinkButton<ButtonOpenUrl>("Website", menu.transform, null);
+        LinkButton<ButtonLeaderboard>("Scores", menu.transform, b => b.OnClickedOpenLeaderboard);
+        LinkButton<ButtonWatchAd>("WatchAd", menu.transform, b => b.OnClickedWatchAd);
 
         canvas.panel_inGame = Panel("panel_inGame", canvas.transform, false);
         var hud = canvas.panel_inGame.AddComponent<UI_InGame>();
@@ -360,7 +355,7 @@ public static class Scene
         var play = Button("Play", results.transform, results.UI_PressedPlayButton);
         results.txt_playButton = Label("PlayLabel", play.transform, "");
         Button("Share", results.transform, results.UI_PressedShareButton);
-        RateButton(results.transform);
+        LinkButton<ButtonRate>("Rate", results.transform, b => b.OnClickedRate);
         var card = Ui("ShareCard", results.transform).AddComponent<UI_ShareMessage>();
         card.img_top = Ui("CardTop", card.transform).AddComponent<Image>();
         card.img_bottom = Ui("CardBottom", card.transform).AddComponent<Image>();
@@ -368,10 +363,16 @@ public static class Scene
         card.txt_level = Label("CardLevel", card.transform, "");
     }
 
-    static void RateButton(Transform parent)
+    /// <summary>A button with its own script, whose handler (if any) the click calls.</summary>
+    static T LinkButton<T>(string name, Transform parent, Func<T, UnityAction> handler) where T : MonoBehaviour
     {
-        var rate = Button("Rate", parent, null).gameObject.AddComponent<ButtonRate>();
-        rate.GetComponent<Button>().onClick.AddListener(rate.OnClickedRate);
+        var button = Button(name, parent, null);
+        var script = button.gameObject.AddComponent<T>();
+        if (handler != null)
+        {
+            button.onClick.AddListener(handler(script));
+        }
+        return script;
     }
 
     /// <summary>

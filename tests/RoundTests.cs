@@ -57,6 +57,7 @@ public class RoundTests : GameTest
         Assert.True(Game.IsGameStarted);
         Assert.False(Active("panel_main"));
         Assert.Equal(score, Game.Score);
+        Assert.Equal("Score: <color=white>" + score + "</color>", Text("Score"));
         Assert.Equal(10, Ball.Balls);
         Assert.Single(Output.Split('\n'), l => l.StartsWith("GameAnalytics: Start game"));
 

@@ -180,6 +180,7 @@ namespace TalroDor.ColorBallZ
                     // results and no new start event is sent.
                     _2ndChanceActive = true;
                     _score = _prevScore;
+                    UI_InGame._instance.UpdateInfo();
                     _prevScore = 0;
                     player.AddBalls(10, true);
                 }
