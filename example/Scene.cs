@@ -189,18 +189,24 @@ public static class Scene
     /// Six bricks stacked over the whole play height. GameManager scales the column to
     /// (1.05, 0.25), so each brick is 1 wide and a sixth of the play height in the world.
     /// </summary>
-    static Transform ColumnPrefab()
+    static void StackBricks(Obstacle obstacle, bool active)
     {
-        var obstacle = NewObstacle("Obstacle");
         var scale = new Vector3(1.05f, 0.25f, 1);
         obstacle.array_bricks = new Brick[6];
         for (int i = 0; i < 6; i++)
         {
             var brick = NewBrick("Brick" + i, obstacle.transform, new Vector3(1 / scale.x, BrickHeight / scale.y, 1));
             brick.transform.localPosition = new Vector3(0, (i - 2.5f) * BrickHeight / scale.y, 0);
+            brick.gameObject.SetActive(active);
             obstacle.array_bricks[i] = brick;
             obstacle.srs.Add(brick.sr);
         }
+    }
+
+    static Transform ColumnPrefab()
+    {
+        var obstacle = NewObstacle("Obstacle");
+        StackBricks(obstacle, true);
         return Host.Prefab(obstacle.gameObject).transform;
     }
 
@@ -212,16 +218,7 @@ public static class Scene
     {
         var obstacle = NewObstacle("BallObstacle");
         obstacle.isBall = true;
-        var scale = new Vector3(1.05f, 0.25f, 1);
-        obstacle.array_bricks = new Brick[6];
-        for (int i = 0; i < 6; i++)
-        {
-            var brick = NewBrick("Brick" + i, obstacle.transform, new Vector3(1 / scale.x, BrickHeight / scale.y, 1));
-            brick.transform.localPosition = new Vector3(0, (i - 2.5f) * BrickHeight / scale.y, 0);
-            brick.gameObject.SetActive(false);
-            obstacle.array_bricks[i] = brick;
-            obstacle.srs.Add(brick.sr);
-        }
+        StackBricks(obstacle, false);
         obstacle.ballObj1 = NewPickup("Pickup1", obstacle.transform, 1.2f / 0.25f);
         obstacle.ballObj2 = NewPickup("Pickup2", obstacle.transform, 1.2f / 0.25f);
         obstacle.tm_ballAmt = obstacle.ballObj1.tm_ballCost;
