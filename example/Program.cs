@@ -79,8 +79,9 @@ public static class Program
     }
 
     /// <summary>
-    /// What the screen shows: the active panels, the visible texts (rich-text tags left out), the
-    /// images that show a sprite, and the player and every world object with its position.
+    /// What the screen shows: the active panels, the visible texts (rich-text tags left out, world
+    /// texts with their position), the images that show a sprite, and the player while it can be
+    /// seen and every world object with its position.
     /// </summary>
     public static string Show()
     {
@@ -90,12 +91,12 @@ public static class Program
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
             screen.AppendLine("text " + text.name + ": " + Plain(text.text));
         foreach (var text in UnityEngine.Object.FindObjectsOfType<TextMeshPro>().Where(t => t.enabled))
-            screen.AppendLine("tmp " + text.name + ": " + Plain(text.text));
+            screen.AppendLine("tmp " + text.name + ": " + Plain(text.text) + " " + text.transform.position);
         foreach (var image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.enabled && i.sprite))
             screen.AppendLine("image " + image.name + " " + image.sprite.rect.width + "x" + image.sprite.rect.height);
         var world = UnityEngine.Object.FindObjectsOfType<Obstacle>().Select(o => o.transform)
             .Concat(UnityEngine.Object.FindObjectsOfType<PlayerTrailOrb>().Where(o => o.sr.enabled).Select(o => o.transform)).ToList();
-        if (Player._instance && Player._instance.gameObject.activeInHierarchy)
+        if (Player._instance && Player._instance.gameObject.activeInHierarchy && Player._instance.sr.enabled)
             world.Insert(0, Player._instance.transform);
         foreach (var t in world)
             screen.AppendLine("object " + t.name + " " + t.position);

@@ -177,11 +177,12 @@ public static class Scene
         return brick;
     }
 
-    /// <summary>A pickup: a brick with isBall, whose cost text shows the balls it gives.</summary>
+    /// <summary>A pickup: a brick with isBall, whose cost text, named Pickup, shows the balls it gives.</summary>
     static Brick NewPickup(string name, Transform parent, float size)
     {
         var pickup = NewBrick(name, parent, Vector3.one * size);
         pickup.isBall = true;
+        pickup.tm_ballCost.name = "Pickup";
         return pickup;
     }
 
