@@ -114,6 +114,14 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 		}
 		FB.LogInWithReadPermissions(this._permissions, delegate(ILoginResult res)
 		{
+			if (res.Cancelled || !string.IsNullOrEmpty(res.Error))
+			{
+				if (errorCallback != null)
+				{
+					errorCallback(res);
+				}
+				return;
+			}
 			this.FacebookUserId = res.ResultDictionary["user_id"].ToString();
 			UnityEngine.Debug.Log("Facebook User logged in ? " + FB.IsLoggedIn);
 			this.SetupUserInformation();
@@ -192,6 +200,10 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 		this.FacebookUserProfilePicture = null;
 
 		this.FacebookUserName = string.Empty;
+
+		this.PlayerHighScore = null;
+
+		this.GotPlayerDataComplete = false;
 	}
 
 	#region Playfab Functions
@@ -402,6 +414,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			if (result.Data == null)
 			{
 				UnityEngine.Debug.Log("No data found");
+				this.GotPlayerDataComplete = true;
 			}
 			else
 			{

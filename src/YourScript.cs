@@ -154,6 +154,7 @@ public class YourScript : MonoBehaviour
             panel_playerInfo.SetActive(false);
             btn_leaderBoard.SetActive(false);
             panel_loginPrompt.SetActive(true);
+            playfabLoginLoaded = playerDataLoaded = profilePicLoaded = usernameLoaded = allDataLoaded = false;
 
 
             return;
@@ -168,6 +169,9 @@ public class YourScript : MonoBehaviour
             StartCoroutine(WaitToGetProfilePicture());
             StartCoroutine(WaitToGetUserName());
             StartCoroutine(LoadingData());
+        }, delegate (ILoginResult callback)
+        {
+            panel_loginLoading.SetActive(false);
         });
 
         panel_loginLoading.SetActive(true);
@@ -185,8 +189,6 @@ public class YourScript : MonoBehaviour
         {
             yield return new WaitForEndOfFrame();
 
-            // The flags are never reset, so after a logout and a second login this loop exits on
-            // its first frame.
             if (playfabLoginLoaded && playerDataLoaded && profilePicLoaded && usernameLoaded)
             {
                 allDataLoaded = true;

@@ -235,14 +235,15 @@ public class YourScript2 : MonoBehaviour
             return;
         }
 
-        // Only empty text is rejected; any other text that is not a number makes int.Parse throw.
-        if (scoreField.text == string.Empty)
+        // Empty text, or text that is not a whole number, saves nothing.
+        int score;
+        if (!int.TryParse(scoreField.text, out score))
         {
             Debug.Log("Score field is Empty - enter some numbers and try it again.");
             return;
         }
 
-        _PlayFabfb_controller.UpdateStat(LeaderBoardName, int.Parse(scoreField.text));
+        _PlayFabfb_controller.UpdateStat(LeaderBoardName, score);
 
         // Reloads user data so the score text matches what the server holds after the update.
         StartCoroutine(WaitToGetPlayerData());

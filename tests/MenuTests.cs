@@ -51,7 +51,8 @@ public class MenuTests : GameTest
     [Fact]
     public void TheBackgroundBlinksUntilTheRunEndsAndColoursFollowTheLevel()
     {
-        PlayerPrefs.SetInt("BEST_SCORE", 250);
+        // Level 9 wraps past the six colours to the third.
+        PlayerPrefs.SetInt("BEST_SCORE", 850);
         Load();
         var background = Background._instance;
         Assert.Equal(Game.colors[2], background.sr_top.color);

@@ -41,6 +41,13 @@ public class SocialTests : GameTest
         Assert.Equal("Login", Text("LoginLabel"));
         Assert.True(Active("panel_loginPrompt"));
         Assert.False(Active("panel_playerInfo"));
+
+        // A cancelled login takes the loading panel down again.
+        Environment.SetEnvironmentVariable("FB_USER_NAME", null);
+        Press("Login");
+        Wait(0.1f);
+        Assert.False(Active("panel_loginLoading"));
+        Assert.True(Active("panel_loginPrompt"));
         AssertNoError();
     }
 

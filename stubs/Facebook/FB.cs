@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): a sign-in service, not rebuilt; the person
 // signed in is named by the environment variable FB_USER_NAME, and their id and token follow from the
-// name. Without it a login is cancelled. Callbacks are answered at once, and there is no network.
+// name. Without it a login is cancelled. A login is answered in the next frame, when its dialog
+// closes; other callbacks are answered at once, and there is no network.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -58,7 +59,7 @@ namespace Facebook.Unity
             }
             if (callback != null)
             {
-                callback(new Result(answer, null));
+                UnityEngine.Host.Answer(() => callback(new Result(answer, null)));
             }
         }
 

@@ -23,6 +23,7 @@ namespace UnityEngine
 
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<Tuple<MonoBehaviour, string, double>> invokes = new List<Tuple<MonoBehaviour, string, double>>();
+        static readonly List<Action> answers = new List<Action>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static Action buildScene;
         static bool tapPending, sceneLoadPending, inEndOfFrame;
@@ -78,6 +79,12 @@ namespace UnityEngine
             tapPending = true;
         }
 
+        /// <summary>An answer from outside the game, such as a closed dialog: it comes in the next frame.</summary>
+        internal static void Answer(Action answer)
+        {
+            answers.Add(answer);
+        }
+
         public static void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--)
@@ -92,6 +99,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             coroutines.Clear();
             invokes.Clear();
+            answers.Clear();
             Physics2D.contacts.Clear();
             tapPending = mouseDown = sceneLoadPending = false;
             Time.timeScale = 1;
@@ -122,6 +130,18 @@ namespace UnityEngine
                 Physics2D.Simulate(Time.fixedDeltaTime);
             }
             Time.deltaTime = frameDelta;
+            foreach (var answer in answers.ToList())
+            {
+                answers.Remove(answer);
+                try
+                {
+                    answer();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
             Broadcast("Update");
             foreach (var call in invokes.Where(call => call.Item3 <= time + 1e-6).ToList())
             {

@@ -47,7 +47,7 @@ namespace TalroDor.ColorBallZ
             int gameInfinity = (GameManager._instance.Level - 1);
             while (gameInfinity > GameManager._instance.colors.Count - 1)
             {
-                gameInfinity -= GameManager._instance.colors.Count - 1;
+                gameInfinity -= GameManager._instance.colors.Count;
             }
             var color = GameManager._instance.colors[gameInfinity];
 

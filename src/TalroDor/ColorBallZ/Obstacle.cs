@@ -406,7 +406,7 @@ namespace TalroDor.ColorBallZ
                 {
                     if (array_bricks[i] == b)
                     {
-                        srs[i].enabled = false;
+                        array_bricks[i].sr.enabled = false;
 
                         array_bricks[i].particles.Emit(30);
                     }
