@@ -69,11 +69,11 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	private void ShowStaticAd()
 	{
-		int @int = PlayerPrefs.GetInt("GAMEOVER_COUNT", 0);
-		@int++;
-		PlayerPrefs.SetInt("GAMEOVER_COUNT", @int);
+		int gameOverCount = PlayerPrefs.GetInt("GAMEOVER_COUNT", 0);
+		gameOverCount++;
+		PlayerPrefs.SetInt("GAMEOVER_COUNT", gameOverCount);
 		PlayerPrefs.Save();
-		if (@int > this.numberOfPlayToShowInterstitial && !this._watchedRewardedAd && UnityEngine.Advertisements.Advertisement.IsReady("video"))
+		if (gameOverCount > this.numberOfPlayToShowInterstitial && !this._watchedRewardedAd && UnityEngine.Advertisements.Advertisement.IsReady("video"))
 		{
 			UnityEngine.Advertisements.Advertisement.Show("video");
 			PlayerPrefs.SetInt("GAMEOVER_COUNT", 0);
@@ -86,12 +86,12 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	public void ShowAds()
 	{
-		int @int = PlayerPrefs.GetInt("GAMEOVER_COUNT", 0);
-		@int++;
-		PlayerPrefs.SetInt("GAMEOVER_COUNT", @int);
+		int gameOverCount = PlayerPrefs.GetInt("GAMEOVER_COUNT", 0);
+		gameOverCount++;
+		PlayerPrefs.SetInt("GAMEOVER_COUNT", gameOverCount);
 		PlayerPrefs.Save();
 
-		if (@int > this.numberOfPlayToShowInterstitial)
+		if (gameOverCount > this.numberOfPlayToShowInterstitial)
 		{
 			if (Singleton<AdsManager>.instance.IsReadyInterstitial())
 			{
@@ -101,7 +101,7 @@ public class AdManager : MonoBehaviour
 		}
 		else
 		{
-			PlayerPrefs.SetInt("GAMEOVER_COUNT", @int);
+			PlayerPrefs.SetInt("GAMEOVER_COUNT", gameOverCount);
 		}
 		PlayerPrefs.Save();
 	}
@@ -112,7 +112,7 @@ public class AdManager : MonoBehaviour
 		{
 			ShowOptions options = new ShowOptions
 			{
-				resultCallback = new Action<ShowResult>(this.HandleShowResult)
+				resultCallback = this.HandleShowResult
 			};
 			UnityEngine.Advertisements.Advertisement.Show("rewardedVideo", options);
 		}
@@ -127,12 +127,11 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	private void HandleShowResult(ShowResult result)
 	{
-		ShowResult showResult = result;
-		if (showResult != ShowResult.Failed)
+		if (result != ShowResult.Failed)
 		{
-			if (showResult != ShowResult.Skipped)
+			if (result != ShowResult.Skipped)
 			{
-				if (showResult == ShowResult.Finished)
+				if (result == ShowResult.Finished)
 				{
 					UnityEngine.Debug.Log("The ad was successfully shown.");
 					this._watchedRewardedAd = true;
@@ -153,12 +152,11 @@ public class AdManager : MonoBehaviour
 
 	private void HandleStaticShowResult(ShowResult result)
 	{
-		ShowResult showResult = result;
-		if (showResult != ShowResult.Failed)
+		if (result != ShowResult.Failed)
 		{
-			if (showResult != ShowResult.Skipped)
+			if (result != ShowResult.Skipped)
 			{
-				if (showResult == ShowResult.Finished)
+				if (result == ShowResult.Finished)
 				{
 					UnityEngine.Debug.Log("The ad was successfully shown.");
 					this._showedStaticAd = true;
