@@ -79,7 +79,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			FB.Init(delegate()
 			{
 				FB.ActivateApp();
-			}, null, null);
+			});
 		}
 		else if (PlayfabFacebook_Controller.SharedInstance != this)
 		{
@@ -138,7 +138,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 		this.GetFacebookUserName("me", delegate(IGraphResult res)
 		{
 			this.FacebookUserName = res.ResultDictionary["name"].ToString();
-		}, null);
+		});
 
 		this.LoginToPlayfab();
 	}
@@ -152,7 +152,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			{
 				successCallback(res);
 			}
-		}, null);
+		});
 	}
 
 	public void GetFacebookUserPicture(string FB_id, int width, int height, Action<IGraphResult> successCallback = null, Action<IGraphResult> errorCallback = null)
@@ -168,7 +168,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 				successCallback(res);
 			}
 			UnityEngine.Debug.Log("GetFacebookUserPicture Success!");
-		}, null);
+		});
 	}
 
 	/// <summary>
@@ -222,10 +222,10 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 		{
 			TitleId = PlayFabSettings.TitleId,
 			AccessToken = AccessToken.CurrentAccessToken.TokenString,
-			CreateAccount = new bool?(true)
+			CreateAccount = true
 		};
 
-		PlayFabClientAPI.LoginWithFacebook(loginReq, new Action<LoginResult>(this.PlayFabLoginSuccessCallback), new Action<PlayFabError>(this.PlayFabErrorCallback), null, null);
+		PlayFabClientAPI.LoginWithFacebook(loginReq, this.PlayFabLoginSuccessCallback, this.PlayFabErrorCallback);
 	}
 
 	private void PlayFabLoginSuccessCallback(LoginResult result)
@@ -237,10 +237,10 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 
 		// The sprite rect assumes the 100x100 texture requested here, and the pivot sits at the
 		// bottom-left corner.
-		this.GetFacebookUserPicture("me", 100, 100, delegate(IGraphResult res)
+		this.GetFacebookUserPicture("me", PictureWidth, PictureHeight, delegate(IGraphResult res)
 		{
-			this.FacebookUserProfilePicture = Sprite.Create(res.Texture, new Rect(0f, 0f, 100f, 100f), Vector2.zero);
-		}, null);
+			this.FacebookUserProfilePicture = Sprite.Create(res.Texture, new Rect(0f, 0f, PictureWidth, PictureHeight), Vector2.zero);
+		});
 
 		this.UpdatePlayFabDisplayUserName();
 	}
@@ -276,14 +276,14 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 		PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest
 		{
 			StatisticName = statisticName,
-			MaxResultsCount = new int?(maxResultsCount),
+			MaxResultsCount = maxResultsCount,
 			StartPosition = startPosition,
 			ProfileConstraints = new PlayerProfileViewConstraints
 			{
 				ShowAvatarUrl = true,
 				ShowDisplayName = true
 			}
-		}, successCallback, new Action<PlayFabError>(this.PlayFabErrorCallback), null, null);
+		}, successCallback, this.PlayFabErrorCallback);
 	}
 
 	private void UpdatePlayFabDisplayUserName()
@@ -300,7 +300,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			DisplayName = this.checkNameLenght()
 		};
 
-		PlayFabClientAPI.UpdateUserTitleDisplayName(updateRequest, null, new Action<PlayFabError>(this.PlayFabErrorCallback), null, null);
+		PlayFabClientAPI.UpdateUserTitleDisplayName(updateRequest, null, this.PlayFabErrorCallback);
 
 		UnityEngine.Debug.Log("My playfab Displayname is Updated " + this.FacebookUserName);
 
@@ -312,19 +312,19 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 	/// </summary>
 	string checkNameLenght()
 	{
-		string empty = string.Empty;
+		string displayName = string.Empty;
 		if (this.FacebookUserName.Length > 25)
 		{
 			UnityEngine.Debug.Log("Player name IS too long - Making it shorter");
-			empty = this.FacebookUserName.Substring(0, 25);
+			displayName = this.FacebookUserName.Substring(0, 25);
 		}
 		else
 		{
 			UnityEngine.Debug.Log("Player name is NOT too long");
-			empty = this.FacebookUserName;
+			displayName = this.FacebookUserName;
 		}
 
-		return empty;
+		return displayName;
 	}
 
 	public void UpdateStat(string statisticName, int value, Action<UpdatePlayerStatisticsResult> successCallback = null)
@@ -345,15 +345,15 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 				}
 			}
 		};
-		// Delegate.Combine runs the caller's callback first, then the high-score save. With a null
-		// callback, only the save runs.
-		successCallback = (Action<UpdatePlayerStatisticsResult>) Delegate.Combine(successCallback, new Action<UpdatePlayerStatisticsResult>(delegate (UpdatePlayerStatisticsResult result)
+		// The caller's callback runs first, then the high-score save. With a null callback, only
+		// the save runs.
+		successCallback += delegate (UpdatePlayerStatisticsResult result)
 		{
 			UnityEngine.Debug.Log("Score is update to leaderbaord " + statisticName);
 			UnityEngine.Debug.Log("Now we are comparing score with player's highest score");
 			this._SavePlayerHighScore(value);
-		}));
-		PlayFabClientAPI.UpdatePlayerStatistics(updateStatisticRequest, successCallback, new Action<PlayFabError>(this.PlayFabErrorCallback), null, null);
+		};
+		PlayFabClientAPI.UpdatePlayerStatistics(updateStatisticRequest, successCallback, this.PlayFabErrorCallback);
 	}
 
 	/// <summary>
@@ -363,19 +363,19 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 	/// </summary>
 	public void _SavePlayerHighScore(int score)
 	{
-		int num;
+		int highScore;
 		try
 		{
-			num = int.Parse(this._UserDataResults.Data["Highscore"].Value);
+			highScore = int.Parse(this._UserDataResults.Data["Highscore"].Value);
 		}
 		catch
 		{
-			num = score;
+			highScore = score;
 		}
 
-		if (score >= num)
+		if (score >= highScore)
 		{
-			num = score;
+			highScore = score;
 
 			UpdateUserDataRequest updateUserDataRequest = new UpdateUserDataRequest
 			{
@@ -383,7 +383,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 				{
 				{
 					"Highscore",
-					num.ToString()
+					highScore.ToString()
 				}
 				}
 			};
@@ -395,7 +395,7 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			{
 				UnityEngine.Debug.Log("Got error setting user data");
 				UnityEngine.Debug.Log(error.GenerateErrorReport());
-			}, null, null);
+			});
 		}
 	}
 
@@ -435,21 +435,21 @@ public class PlayfabFacebook_Controller : MonoBehaviour
 			this.GotPlayerDataComplete = true;
 			UnityEngine.Debug.Log("Got error retrieving user data:");
 			UnityEngine.Debug.Log(error.GenerateErrorReport());
-		}, null, null);
+		});
 	}
 
 	/// <summary>
-	/// x is the Facebook user id; the avatar URL asks for the same 100x100 square picture.
+	/// The avatar URL asks for the same 100x100 square picture of this Facebook user.
 	/// </summary>
-	public void SetNewPlayerData(string x)
+	public void SetNewPlayerData(string FB_id)
 	{
-		string imageUrl = "http://graph.facebook.com/" + x + "/picture?type=square&height=100&width=100";
+		string imageUrl = "http://graph.facebook.com/" + FB_id + "/picture?type=square&height=100&width=100";
 		var updateAvatarUrlRequest = new UpdateAvatarUrlRequest
 		{
 			ImageUrl = imageUrl
 		};
 
-		PlayFabClientAPI.UpdateAvatarUrl(updateAvatarUrlRequest, null, new Action<PlayFabError>(this.PlayFabErrorCallback), null, null);
+		PlayFabClientAPI.UpdateAvatarUrl(updateAvatarUrlRequest, null, this.PlayFabErrorCallback);
 
 		UnityEngine.Debug.Log("Profile picture is updated and saved to playfab");
 	}
