@@ -47,11 +47,10 @@ public class PlayerTrailOrb : MonoBehaviour
 			// the orb stays within 1.9 to 2.1.
 			this._maxY = TalroDor.ColorBallZ.Player._instance.transform.position.y + this._offsetY;
 			this._minY = TalroDor.ColorBallZ.Player._instance.transform.position.y - this._offsetY;
-			float num = Mathf.Clamp(TalroDor.ColorBallZ.Player._instance.transform.position.y, this._minY, this._maxY);
-			float num2 = Mathf.Lerp(base.transform.position.y, num, Time.deltaTime * this.smoothing);
-			num2 = Mathf.Clamp(num2, this._minY, this._maxY);
-			Vector3 position = new Vector3(TalroDor.ColorBallZ.Player._instance.transform.position.x + this._offsetX, num2, 0f);
-			base.transform.position = position;
+			float targetY = Mathf.Clamp(TalroDor.ColorBallZ.Player._instance.transform.position.y, this._minY, this._maxY);
+			float y = Mathf.Lerp(base.transform.position.y, targetY, Time.deltaTime * this.smoothing);
+			y = Mathf.Clamp(y, this._minY, this._maxY);
+			base.transform.position = new Vector3(TalroDor.ColorBallZ.Player._instance.transform.position.x + this._offsetX, y, 0f);
 		}
 	}
 
@@ -132,7 +131,6 @@ public class PlayerTrailOrb : MonoBehaviour
 		float frame = 0f;
 		float frameStep = TalroDor.ColorBallZ.Player._instance.hitDelay / 4f;
 		Vector3 step = base.transform.position;
-		Vector3 startingPos = step;
 		TalroDor.ColorBallZ.WaitForSecondsRT wait = new TalroDor.ColorBallZ.WaitForSecondsRT(TalroDor.ColorBallZ.Player._instance.hitDelay);
 		while (frame < TalroDor.ColorBallZ.Player._instance.hitDelay)
 		{
