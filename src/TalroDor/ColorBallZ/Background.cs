@@ -44,12 +44,12 @@ namespace TalroDor.ColorBallZ
 
         public void SetBorderColors()
         {
-            int gameInfinity = (GameManager._instance.Level - 1);
-            while (gameInfinity > GameManager._instance.colors.Count - 1)
+            int colorIndex = GameManager._instance.Level - 1;
+            while (colorIndex > GameManager._instance.colors.Count - 1)
             {
-                gameInfinity -= GameManager._instance.colors.Count;
+                colorIndex -= GameManager._instance.colors.Count;
             }
-            var color = GameManager._instance.colors[gameInfinity];
+            var color = GameManager._instance.colors[colorIndex];
 
             sr_bottom.color = color;
             sr_top.color = color;
@@ -58,7 +58,6 @@ namespace TalroDor.ColorBallZ
         private void SetSize()
         {
             float w = Util.GetCamWidth();
-            float h = Util.GetCamHeight();
             transform.localScale = Vector2.one * (w * 1.45f);
         }
         /// <summary>
