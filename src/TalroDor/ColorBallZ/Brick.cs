@@ -95,8 +95,7 @@ namespace TalroDor.ColorBallZ
 
         private void OnTriggerEnter2D(Collider2D other)
         {
-            Player player;
-            player = other.GetComponent<Player>();
+            Player player = other.GetComponent<Player>();
             if (player != null && obstacle != null)
             {
                 if (!isBall)
@@ -127,8 +126,8 @@ namespace TalroDor.ColorBallZ
 
         private void OnDisable()
         {
-            // The bool cast uses Unity's destroyed-object check, since the effect may be absent.
-            if ((bool)fx_rainbow)
+            // The bool test uses Unity's destroyed-object check, since the effect may be absent.
+            if (fx_rainbow)
             {
                 fx_rainbow.enabled = false;
             }

@@ -157,7 +157,7 @@ namespace TalroDor.ColorBallZ
                         }
                     }
                     
-                    has2Balls = Random.Range(0, 2) == 0 ? false : true;
+                    has2Balls = Random.Range(0, 2) != 0;
 
                     ballObj1.gameObject.SetActive(true);
                     // At least one free slot is needed, and two when has2Balls is true. Each used
@@ -374,14 +374,11 @@ namespace TalroDor.ColorBallZ
                 if(count < amt)
                 {
                     float progress = (count % (amt)) / (float) (amt);
-                    Color c = Color.Lerp(array_colors[i], array_colors[i+1], progress);
-                    return c;
+                    return Color.Lerp(array_colors[i], array_colors[i+1], progress);
                 }                    
             }
 
-            Color cM = array_colors[array_colors.Length - 1];
-
-            return cM;
+            return array_colors[array_colors.Length - 1];
         }
 
         /// <summary>
