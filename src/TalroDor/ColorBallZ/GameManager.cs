@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine.Advertisements;
 using System.Collections;
-using TalroDor.ColorBallZ.Data;
 using TalroDor.UI;
 using Facebook.Unity;
  

@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-namespace TalroDor.ColorBallZ.Data
-{
-}
-
 namespace TalroDor.ColorBallZ
 {
     /// <summary>
